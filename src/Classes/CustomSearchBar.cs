@@ -1,0 +1,9 @@
+using Xamarin.Forms;
+
+namespace NumerologyExplorer.Classes
+{
+    public class CustomSearchBar : SearchBar
+    {
+
+    }
+}

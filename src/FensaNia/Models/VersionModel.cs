@@ -1,0 +1,9 @@
+using NumerologyExplorer.Classes;
+
+namespace NumerologyExplorer.Models
+{
+    public class VersionModel
+    {
+        public int VersionCode { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace NumerologyExplorer.Classes
+{
+    public class Picture
+    {
+        public Data Data { get; set; }
+    }
+}

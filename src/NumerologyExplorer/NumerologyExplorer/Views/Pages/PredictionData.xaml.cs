@@ -1,0 +1,24 @@
+using NumerologyExplorer.Api;
+using NumerologyExplorer.Classes.Helpers;
+using NumerologyExplorer.Classes.Navigator;
+using NumerologyExplorer.Classes.Tabs;
+using NumerologyExplorer.ViewModel.Pages_ViewModel;
+using Rg.Plugins.Popup.Extensions;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace NumerologyExplorer.Views.Pages
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class PredictionData : ContentPage
+    {
+        public PredictionData()
+        {
+            InitializeComponent();
+        }
+        public PredictionData(PredictionPages predictionPages,int pageNum) : this()
+        {
+            this.BindingContext = new predictionDataViewModel(predictionPages, pageNum);
+        }
+    }
+}

@@ -1,0 +1,77 @@
+using NumerologyExplorer.Behaviors;
+using NumerologyExplorer.CommonMethods;
+using NumerologyExplorer.InternetConnectivity;
+using NumerologyExplorer.Models;
+using NumerologyExplorer.ViewModels;
+using RestSharp;
+using Rg.Plugins.Popup.Services;
+using System;
+using System.Linq;
+using System.Xml.Serialization;
+using Xamarin.Essentials;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace NumerologyExplorer.Views.HoroscopeViews
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class UserCharts : ContentView
+    {
+        private HoroscopeViewModel _horoscopeViewModel;
+        public UserCharts()
+        {
+            InitializeComponent();
+            _horoscopeViewModel = new HoroscopeViewModel();
+            _horoscopeViewModel.ProfileData = new Library().SelectUserProfile();
+            LifePath();
+            Aspiration();
+            Personality();
+            CollectionListView.Behaviors.Add(new DirectionBehavior());
+        }
+
+        private void GridListViewBtn_Switched(object sender, bool e)
+        {
+            if (e == true)
+            {
+                GridListView.IsVisible = true;
+                CollectionListView.IsVisible = false;
+            }
+            else
+            {
+                GridListView.IsVisible = false;
+                CollectionListView.IsVisible = true;
+            }
+        }
+        private void LifePath()
+        {
+            LblLifePathE.Text = Convert.ToInt32(_horoscopeViewModel.ProfileData.Month_Day +
+                                                Convert.ToInt32(_horoscopeViewModel.GetLifePathEssences(_horoscopeViewModel.ProfileData.Day)))
+                                                .ToString();
+        }
+        private void Aspiration()
+        {
+            LblAspirationP.Text = Convert.ToInt32(FunctionExtensions.ReductionDown(_horoscopeViewModel.ProfileData.First, 1) +
+                                                  Convert.ToInt32(_horoscopeViewModel.ProfileData.Day))
+                                                  .ToString();
+
+            LblAspirationE.Text = Convert.ToInt32(FunctionExtensions.ReductionDown(_horoscopeViewModel.ProfileData.Middle, 1) +
+                                                  Convert.ToInt32(_horoscopeViewModel.GetLifePathEssences(_horoscopeViewModel.ProfileData.Day)))
+                                                  .ToString();
+        }
+        private void Personality()
+        {
+            LblPersonalityE.Text = Convert.ToInt32(FunctionExtensions.ReductionDown(_horoscopeViewModel.ProfileData.Middle, 1) +
+                                                   Convert.ToInt32(_horoscopeViewModel.ProfileData.Day))
+                                                   .ToString();
+        }
+        protected override void OnParentSet()
+        {
+            base.OnParentSet();
+            if (_horoscopeViewModel.User.Id is null)
+            {
+                MainGrid.IsVisible = false;
+                NoDataGrid.IsVisible = true;
+            }
+        }
+    }
+}
