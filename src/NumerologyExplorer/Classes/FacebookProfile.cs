@@ -1,4 +1,3 @@
-using NumerologyExplorer.ApiModel.ResponseModels;
 using Newtonsoft.Json;
 
 namespace NumerologyExplorer.Classes

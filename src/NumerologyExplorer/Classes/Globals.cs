@@ -20,7 +20,7 @@ using System.Text.RegularExpressions;
 using static NumerologyExplorer.Models.AppUpdateModel;
 using FFImageLoading.Forms;
 using NumerologyExplorer.Api;
-using NumerologyExplorer.Models.AstroAPIModel;
+using static NumerologyExplorer.Models.AstroAPIModel;
 using SQLite;
 
 namespace NumerologyExplorer.Classes
@@ -30,6 +30,7 @@ namespace NumerologyExplorer.Classes
         public static PredictionModel PredictionModel = new PredictionModel();
         public static NumerologyModel.NumerologyData CurrentUserModel = new NumerologyModel.NumerologyData();
         public static string Keyword;
+        public static string StoreUrl = Environment.GetEnvironmentVariable("OBRALIN_STORE_URL") ?? "https://play.google.com/store/apps/details";
 
         public static async void GetAndroidStoreAppVersion()
         {
@@ -39,7 +40,7 @@ namespace NumerologyExplorer.Classes
             if (current == NetworkAccess.Internet || profiles.Contains(ConnectionProfile.WiFi))
             {
                 var packageName = AppInfo.PackageName;
-                var packgeUrl = new Uri("https://play.google.com/store/apps/details?id=" + packageName + "&hl=en");
+                var packgeUrl = new Uri(StoreUrl + "?id=" + packageName + "&hl=en");
                 using (var client = new HttpClient())
                 using (var request = new HttpRequestMessage(HttpMethod.Get, packgeUrl))
                 {

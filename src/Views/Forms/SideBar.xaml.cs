@@ -1,7 +1,6 @@
 using Newtonsoft.Json;
 using NumerologyExplorer.Classes;
 using NumerologyExplorer.Models;
-using NumerologyExplorer.Views.Interfaces;
 using NumerologyExplorer.Views.PopUps;
 using NumerologyExplorer.Views.Screens;
 using RestSharp;

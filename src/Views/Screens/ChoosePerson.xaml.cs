@@ -1,6 +1,6 @@
 using System;
 using NumerologyExplorer.Interfaces;
-using NumerologyExplorer.Models.ApplikeModel;
+using static NumerologyExplorer.Models.ApplikeModel;
 using NumerologyExplorer.ViewModel.Pages_ViewModel;
 using NumerologyExplorer.Views.PopUps;
 using Rg.Plugins.Popup.Services;
@@ -22,11 +22,11 @@ namespace NumerologyExplorer.Views.Screens
         }
         protected override bool OnBackButtonPressed()
         {
-            Applike applike = Applike.Get();
+            Applike applike = Models.ApplikeModel.Get();
 
             if (applike.IsNeverShow == false && applike.LikeCount >= 6)
             {
-                PopupNavigation.Instance.PushAsync(new LikeAppPopUp());
+                PopupNavigation.Instance.PushAsync(new RatingUsPop());
             }
             else
             {

@@ -2,7 +2,7 @@ using NumerologyExplorer.Api;
 using NumerologyExplorer.Classes;
 using NumerologyExplorer.Controls;
 using NumerologyExplorer.Models;
-using NumerologyExplorer.Models.AstroAPIModel;
+using static NumerologyExplorer.Models.AstroAPIModel;
 using NumerologyExplorer.Models.UserLoginInfoModel;
 using NumerologyExplorer.Views.Forms;
 using NumerologyExplorer.Views.PopUps;

@@ -1,6 +1,5 @@
 using NumerologyExplorer.Classes;
 using NumerologyExplorer.Views.Other_Views;
-using NumerologyExplorer.Controller;
 using NumerologyExplorer.Models;
 using Xamarin.Forms;
 

@@ -1,5 +1,4 @@
 using NumerologyExplorer.Classes;
-using NumerologyExplorer.Controller;
 using NumerologyExplorer.Views.Other_Views;
 using NumerologyExplorer.Models;
 using NumerologyExplorer.Views.Screens;

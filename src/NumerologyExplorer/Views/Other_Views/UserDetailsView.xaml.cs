@@ -1,5 +1,3 @@
-using NumerologyExplorer.Extension;
-using NumerologyExplorer.ContractModel;
 using NumerologyExplorer.Interfaces;
 using System;
 using Xamarin.Forms;
@@ -11,6 +9,14 @@ namespace NumerologyExplorer.Views.Other_Views
         private static readonly Color AccentColor = Color.FromHex("#EFB439");
         private static readonly Color FieldColor = Color.FromHex("#43435b");
         private static readonly Color FieldBorderColor = Color.FromHex("#292937");
+
+        private Label lblBirthDetails, lblUserDetails, lblFirstName, lblMiddleName, lblLastName, lblNickName, lblBirthDateTimeDetails, lblDate, lblTime;
+        private Label lblFirstNameValidate, lblDateValidate, lblTimeValidate;
+        private Frame FrameFirstName, FrameMiddleName, FrameLastName, FrameNickName, FrameDate, FrameTime;
+        private CustomEntry txtFirstName, txtMiddleName, txtLastName, txtNickName, txtDate, txtTime;
+        private Xamarin.Forms.DatePicker DatePicker;
+        private TimePicker BirthPicker;
+        private Button btnSubmit;
 
         private void InitializeComponent()
         {

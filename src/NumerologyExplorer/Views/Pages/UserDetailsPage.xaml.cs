@@ -1,7 +1,7 @@
 using NumerologyExplorer.ViewModel.Pages_ViewModel;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using NumerologyExplorer.Models.NumerologyModel;
+using static NumerologyExplorer.Models.NumerologyModel;
 namespace NumerologyExplorer.Views.Pages
 {
     [XamlCompilation(XamlCompilationOptions.Compile)]

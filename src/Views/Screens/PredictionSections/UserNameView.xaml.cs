@@ -1,7 +1,7 @@
 using FFImageLoading.Transformations;
 using NumerologyExplorer.Classes;
 using NumerologyExplorer.Models;
-using NumerologyExplorer.Models.NumerologyModel;
+using static NumerologyExplorer.Models.NumerologyModel;
 using NumerologyExplorer.ViewModel.UserPredictionViewModel;
 using System;
 using System.Collections.Generic;

@@ -1,8 +1,7 @@
 using NumerologyExplorer.Classes;
 using NumerologyExplorer.Controls;
-using NumerologyExplorer.Database;
 using NumerologyExplorer.Models;
-using NumerologyExplorer.Models.NumerologyModel;
+using static NumerologyExplorer.Models.NumerologyModel;
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
@@ -13,6 +12,25 @@ namespace NumerologyExplorer.Views.Screens
 {
     public partial class YourName : ContentPage
     {
+        List<VowelsModel> VowelModels;
+        VowelsModel VowelModel;
+
+        public YourName()
+        {
+            InitializeComponent();
+            SetChartValues(Globals.CurrentUserModel);
+            LoadVowelsCons(Globals.CurrentUserModel);
+        }
+
+        //Fill the expression, aspiration and personality numbers
+        private void SetOtherDetails(NumerologyData numerologyModel)
+        {
+            NumerologyCls.SetYourName(numerologyModel);
+            LblExpressionNum.Text = Globals.PredictionModel.Expression;
+            LblAspirationNum.Text = Globals.PredictionModel.Aspiration;
+            LblPersonalityNum.Text = Globals.PredictionModel.PersonalityNumber;
+        }
+
         private async Task SetChartValues(NumerologyData numerologyModel)
         {
             SetOtherDetails(numerologyModel);

@@ -1,7 +1,5 @@
 using NumerologyExplorer.Api;
-using NumerologyExplorer.Classes.Helpers;
-using NumerologyExplorer.Classes.Navigator;
-using NumerologyExplorer.Classes.Tabs;
+using static NumerologyExplorer.Classes.Navigator;
 using NumerologyExplorer.ViewModel.Pages_ViewModel;
 using Rg.Plugins.Popup.Extensions;
 using Xamarin.Forms;

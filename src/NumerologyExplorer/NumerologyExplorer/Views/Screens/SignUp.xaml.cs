@@ -65,7 +65,7 @@ namespace NumerologyExplorer.Views.Screens
                 }
                 userLoginInfo.Name = name.Trim();
                 userLoginInfo.EmailId =  emailId.Trim();
-                userLoginInfo.Password = password.Trim().Encrypt("ENCRYPTION_KEY_PLACEHOLDER");
+                userLoginInfo.Password = password.Trim().Encrypt("Sorry, can't share the password");
                 userLoginInfo.Platform = Models.UserLoginInfoModel.AuthPlatform.Email;
                 var isCreated = await SignUpStep1(userLoginInfo);
                 if (isCreated)

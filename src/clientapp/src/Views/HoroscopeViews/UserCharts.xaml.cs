@@ -1,7 +1,7 @@
 using NumerologyExplorer.Behaviors;
 using NumerologyExplorer.CommonMethods;
-using NumerologyExplorer.InternetConnectivity;
 using NumerologyExplorer.Models;
+using NumerologyExplorer.ViewModel.UserPredictionViewModel;
 using NumerologyExplorer.ViewModels;
 using RestSharp;
 using Rg.Plugins.Popup.Services;
@@ -27,6 +27,8 @@ namespace NumerologyExplorer.Views.HoroscopeViews
             Aspiration();
             Personality();
             CollectionListView.Behaviors.Add(new DirectionBehavior());
+            CollectionListView.ItemTemplate = new DataTemplate(new CounterRowTemplate().LoadDataTemplate);
+            BindingContext = new UserChartViewModel(Navigation);
         }
 
         private void GridListViewBtn_Switched(object sender, bool e)

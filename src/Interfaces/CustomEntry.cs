@@ -1,0 +1,8 @@
+using Xamarin.Forms;
+
+namespace NumerologyExplorer.Interfaces
+{
+    public class CustomEntry : Entry
+    {
+    }
+}

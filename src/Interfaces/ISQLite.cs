@@ -1,0 +1,11 @@
+using SQLite;
+
+namespace NumerologyExplorer.Interfaces
+{
+    public interface ISQLite
+    {
+        SQLiteConnection GetConnection();
+
+        void CloseAppWithToast();
+    }
+}

@@ -1,0 +1,6 @@
+namespace NumerologyExplorer.Models
+{
+    public class ThumbModel
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace NumerologyExplorer.Classes
+{
+    public class Data
+    {
+    }
+}
