@@ -392,22 +392,37 @@ namespace Xamarin.Forms
             }
         }
 
+        static int othersBusy;
+
+        static int BusyThreads()
+        {
+            ThreadPool.GetMaxThreads(out var max, out _);
+            ThreadPool.GetAvailableThreads(out var available, out _);
+            return max - available;
+        }
+
+        // Called as the app is created, before it starts any work: the pool threads that are busy
+        // now (a test runner's own) are not the app's
+        internal static void Calibrate()
+        {
+            othersBusy = int.MaxValue;
+            for (var i = 0; i < 5; i++)
+            {
+                othersBusy = Math.Min(othersBusy, BusyThreads());
+                Thread.Sleep(1);
+            }
+        }
+
+        // The app has settled when no pool thread runs its work for 150 ms
         void Settle()
         {
-            using var process = Process.GetCurrentProcess();
             var clock = Stopwatch.StartNew();
-            var cpu = process.TotalProcessorTime;
-            long done = -1, quietSince = 0;
+            long quietSince = 0;
             while (clock.ElapsedMilliseconds < 8000 && !Ended)
             {
-                Thread.Sleep(15);
-                process.Refresh();
-                var busy = (process.TotalProcessorTime - cpu).TotalMilliseconds > 10;
-                cpu = process.TotalProcessorTime;
-                var now = ThreadPool.CompletedWorkItemCount;
-                if (busy || now != done || ThreadPool.PendingWorkItemCount > 0)
+                Thread.Sleep(10);
+                if (BusyThreads() > othersBusy || ThreadPool.PendingWorkItemCount > 0)
                 {
-                    done = now;
                     quietSince = clock.ElapsedMilliseconds;
                 }
                 else if (clock.ElapsedMilliseconds - quietSince >= 150)

@@ -253,6 +253,7 @@ namespace Xamarin.Forms
         {
             Current = this;
             PopupNavigation.Reset();
+            ConsoleHost.Calibrate();
         }
 
         public static Application Current { get; set; }
