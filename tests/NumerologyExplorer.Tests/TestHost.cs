@@ -18,6 +18,9 @@ namespace NumerologyExplorer.Tests
         static TestHost()
         {
             DependencyService.Register<SQLite_Android>();
+            // No test reaches an outside address: until a test starts the stand-in server, nothing listens here
+            Api.AstroAPI.BaseAddress = "http://127.0.0.1:9/api/";
+            Globals.StoreUrl = "http://127.0.0.1:9/store/apps/details";
         }
 
         public static string NewFolder()
