@@ -17,7 +17,7 @@ namespace NumerologyExplorer.Tests
         public void MenuItems_OpenTheirLinks_TheShareAndTheFeedbackPopup()
         {
             var host = TestHost.StartApp();
-            host.Run("type txtFirstName John", "type txtDate 15 Jul 1985", "type txtTime 2:30 PM", "tap SUBMIT");
+            host.SubmitPerson("John", "", "15 Jul 1985");
 
             foreach (var item in new[] { "Obralin Website", "YouTube Channel", "Facebook Page", "Other Apps", "Rate Us", "Share Application" })
             {
@@ -44,7 +44,7 @@ namespace NumerologyExplorer.Tests
         public void Back_OnChoosePerson_LeavesWithTheToast_UntilSixStartsOpenTheRatingPopup()
         {
             var host = TestHost.StartApp();
-            host.Run("type txtFirstName John", "type txtDate 15 Jul 1985", "type txtTime 2:30 PM", "tap SUBMIT");
+            host.SubmitPerson("John", "", "15 Jul 1985");
             string folder = Path.GetDirectoryName(Globals.DbAndroidPath);
 
             Assert.Contains("(the app has ended)", host.Execute("back"));
@@ -74,7 +74,7 @@ namespace NumerologyExplorer.Tests
             try
             {
                 var host = TestHost.StartApp();
-                host.Run("type txtFirstName John", "type txtDate 15 Jul 1985", "type txtTime 2:30 PM", "tap SUBMIT");
+                host.SubmitPerson("John", "", "15 Jul 1985");
                 Assert.DoesNotContain("UpdateAppPopUp", host.Render());
                 AppUpdateModel.Update(new AppUpdateModel.AppUpdate { ShowDate = DateTime.Now.AddDays(-1).ToString("dd/MM/yyyy") });
 

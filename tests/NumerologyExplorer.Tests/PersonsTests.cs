@@ -41,7 +41,7 @@ namespace NumerologyExplorer.Tests
         {
             var host = TestHost.StartApp();
 
-            host.Run("type txtFirstName John", "type txtLastName Smith", "type txtDate 15 Jul 1985", "type txtTime 2:30 PM", "tap SUBMIT");
+            host.SubmitPerson("John", "Smith", "15 Jul 1985");
             string screen = host.Run("tap BtnAdd.png", "type txtFirstName Mary", "type DatePicker 3 Mar 1990", "type BirthPicker 14:30", "tap SUBMIT");
 
             Assert.Contains("toast: Your data has been updated!", ConsoleHost.Events);
@@ -69,7 +69,7 @@ namespace NumerologyExplorer.Tests
         public void Edit_ChangesThePerson_SavedUnderTheSameFullName()
         {
             var host = TestHost.StartApp();
-            host.Run("type txtFirstName John", "type txtLastName Smith", "type txtDate 15 Jul 1985", "type txtTime 2:30 PM", "tap SUBMIT");
+            host.SubmitPerson("John", "Smith", "15 Jul 1985");
 
             Assert.Contains("txtDate: 15 Jul 1985", host.Execute("tap BtnEdit.png"));
             string screen = host.Run("type txtDate 16 Jul 1985", "tap SUBMIT");
@@ -99,7 +99,7 @@ namespace NumerologyExplorer.Tests
         public void SecondStart_KeepsThePersons_AndCountsTheStart()
         {
             var host = TestHost.StartApp();
-            host.Run("type txtFirstName John", "type txtLastName Smith", "type txtDate 15 Jul 1985", "type txtTime 2:30 PM", "tap SUBMIT");
+            host.SubmitPerson("John", "Smith", "15 Jul 1985");
 
             host = TestHost.StartApp(System.IO.Path.GetDirectoryName(Globals.DbAndroidPath));
 

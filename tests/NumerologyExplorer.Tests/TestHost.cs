@@ -55,10 +55,16 @@ namespace NumerologyExplorer.Tests
             return commands.Aggregate("", (screen, command) => host.Execute(command));
         }
 
+        /// <summary>Fills the open add-person page and submits it.</summary>
+        public static string SubmitPerson(this ConsoleHost host, string first, string last, string date, string time = "2:30 PM")
+        {
+            return host.Run("type txtFirstName " + first, "type txtLastName " + last, "type txtDate " + date, "type txtTime " + time, "tap SUBMIT");
+        }
+
         public static string AddPerson(this ConsoleHost host, string first, string last, string date, string time = "2:30 PM")
         {
-            return host.Run("tap BtnAdd.png", "type txtFirstName " + first, "type txtLastName " + last,
-                "type txtDate " + date, "type txtTime " + time, "tap SUBMIT");
+            host.Execute("tap BtnAdd.png");
+            return host.SubmitPerson(first, last, date, time);
         }
 
         public static void InsertPerson(string first, string last, string date, string time = "2:30 PM")
