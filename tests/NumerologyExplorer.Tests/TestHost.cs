@@ -42,7 +42,9 @@ namespace NumerologyExplorer.Tests
         public static ConsoleHost StartApp(string folder = null)
         {
             Globals.DbAndroidPath = Path.Combine(folder ?? NewFolder(), Globals.DbName);
+            // A start is a new process on the phone: nothing of the last run's state stays
             Globals.CurrentUserModel = new NumerologyModel.NumerologyData();
+            Globals.LoginModel = null;
             ConsoleHost.Events.Clear();
             var host = new ConsoleHost(new App());
             host.Start();
