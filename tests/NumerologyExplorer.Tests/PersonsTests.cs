@@ -11,6 +11,14 @@ namespace NumerologyExplorer.Tests
     /// </summary>
     public class PersonsTests
     {
+        static ConsoleHost StartWithJohnAndMary()
+        {
+            string folder = TestHost.OpenDatabase();
+            TestHost.InsertPerson("John", "Smith", "15 Jul 1985");
+            TestHost.InsertPerson("Mary", "Jones", "3 Mar 1990");
+            return TestHost.StartApp(folder);
+        }
+
         [Fact]
         public void FirstStart_CreatesTheDatabase_AndOpensTheAddPersonPage()
         {
@@ -53,10 +61,7 @@ namespace NumerologyExplorer.Tests
         [Fact]
         public void Search_NarrowsTheList_ToNamesStartingWithTheText()
         {
-            TestHost.OpenDatabase();
-            TestHost.InsertPerson("John", "Smith", "15 Jul 1985");
-            TestHost.InsertPerson("Mary", "Jones", "3 Mar 1990");
-            var host = TestHost.StartApp(System.IO.Path.GetDirectoryName(Globals.DbAndroidPath));
+            var host = StartWithJohnAndMary();
 
             string screen = host.Execute("type txtSearchBox ma");
 
@@ -81,10 +86,7 @@ namespace NumerologyExplorer.Tests
         [Fact]
         public void Delete_AsksFirst_AndYesRemovesThePerson()
         {
-            TestHost.OpenDatabase();
-            TestHost.InsertPerson("John", "Smith", "15 Jul 1985");
-            TestHost.InsertPerson("Mary", "Jones", "3 Mar 1990");
-            var host = TestHost.StartApp(System.IO.Path.GetDirectoryName(Globals.DbAndroidPath));
+            var host = StartWithJohnAndMary();
 
             Assert.Contains("Are you sure you want to delete the selected profile?", host.Execute("tap BtnDelete.png"));
             Assert.Contains("John Smith", host.Execute("tap No"));
