@@ -1,6 +1,7 @@
 using NumerologyExplorer.Api;
 using OnlineServices;
 using System;
+using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Threading.Tasks;
@@ -128,6 +129,23 @@ namespace NumerologyExplorer.Tests
             Assert.Contains("Label: 14 May 1990", screen);
 
             Assert.Equal(3, Names(host.Execute("tap Synchronize")).Length);
+
+            // a birth date with an offset, and one before 1970, are read whole
+            string seed = Path.Combine(TestHost.NewFolder(), "seed.json");
+            File.WriteAllText(seed, File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "seed.json"))
+                .Replace("642673800000", "642673800000+0200").Replace("499801500000", "-157723200000"));
+            var server = TestHost.StartServer(seed);
+            try
+            {
+                screen = host.Execute("tap Synchronize");
+                Assert.Contains("toast: Your data has been updated", screen);
+                Assert.Contains("Label: 14 May 1990", screen);
+                Assert.Contains("Label: 1 Jan 1965", screen);
+            }
+            finally
+            {
+                server.Stop();
+            }
         }
 
         [Fact]

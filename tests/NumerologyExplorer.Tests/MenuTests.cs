@@ -66,6 +66,7 @@ namespace NumerologyExplorer.Tests
         [Theory]
         [InlineData("1.0.1", true)]
         [InlineData("1.0.0", false)]
+        [InlineData(null, false)]
         public void StartOnANewDay_ChecksTheStore_AndOffersTheUpdateOnlyForANewerVersion(string published, bool offered)
         {
             string seed = Path.Combine(TestHost.NewFolder(), "seed.json");
@@ -77,11 +78,17 @@ namespace NumerologyExplorer.Tests
                 host.SubmitPerson("John", "", "15 Jul 1985");
                 Assert.DoesNotContain("UpdateAppPopUp", host.Render());
                 AppUpdateModel.Update(new AppUpdateModel.AppUpdate { ShowDate = DateTime.Now.AddDays(-1).ToString("dd/MM/yyyy") });
+                if (published == null)
+                {
+                    // the store cannot be reached: the start goes on without the offer
+                    server.Stop();
+                }
 
                 host = TestHost.StartApp(Path.GetDirectoryName(Globals.DbAndroidPath));
 
                 Assert.Equal(DateTime.Now.ToString("dd/MM/yyyy"), AppUpdateModel.Get().ShowDate);
                 Assert.Equal(offered, host.Render().Contains("== UpdateAppPopUp (popup) =="));
+                Assert.DoesNotContain(ConsoleHost.Events, e => e.StartsWith("error:"));
                 if (offered)
                 {
                     Assert.Contains("link: http://play.google.com/store/apps/details?id=NumerologyExplorer", host.Execute("tap Update Now"));

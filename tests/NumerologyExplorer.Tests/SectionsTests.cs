@@ -165,7 +165,8 @@ namespace NumerologyExplorer.Tests
                     string heading = text.Split('\n')[0];
                     string view = host.Execute("tap " + tile[0]);
                     string back = host.Execute("back");
-                    if (!view.Contains("Label HeadingLbl: " + heading + Environment.NewLine) || !back.Contains("== PredictionData =="))
+                    if (!view.Contains("Label HeadingLbl: " + heading + Environment.NewLine) || !view.Contains("HeadingImage: Logo" + tile[1])
+                        || !back.Contains("== PredictionData =="))
                     {
                         wrong.Add(section.Key + "/" + tile[0]);
                     }

@@ -47,9 +47,9 @@ namespace NumerologyExplorer.Classes
                     request.Headers.TryAddWithoutValidation("Accept", "text/html");
                     request.Headers.TryAddWithoutValidation("User-Agent", "Mozilla/5.0 (Windows NT 6.2; WOW64; rv:19.0) Gecko/20100101 Firefox/19.0");
                     request.Headers.TryAddWithoutValidation("Accept-Charset", "ISO-8859-1");
-                    using (var response = await client.SendAsync(request).ConfigureAwait(false))
+                    try
                     {
-                        try
+                        using (var response = await client.SendAsync(request).ConfigureAwait(false))
                         {
                             response.EnsureSuccessStatusCode();
                             var responseString = await response.Content.ReadAsStringAsync().ConfigureAwait(false);
@@ -61,10 +61,10 @@ namespace NumerologyExplorer.Classes
                                 await PopupNavigation.Instance.PushAsync(new UpdateAppPopUp(), true);
                             }
                         }
-                        catch
-                        {
+                    }
+                    catch
+                    {
 
-                        }
                     }
                 }
             }
@@ -195,7 +195,7 @@ namespace NumerologyExplorer.Classes
                 var addr = new System.Net.Mail.MailAddress(email);
                 return true;
             }
-            catch (FormatException)
+            catch (Exception ex) when (ex is FormatException || ex is ArgumentException)
             {
                 return false;
             }
@@ -215,7 +215,7 @@ namespace NumerologyExplorer.Classes
                         {
                             NumerologyModel.NumerologyData _userData = new NumerologyModel.NumerologyData();
                             _userData.FullName = data.Name;
-                            string digitString = new string(data.BirthDate.ToCharArray().Where(c => char.IsDigit(c)).ToArray());
+                            string digitString = Regex.Match(data.BirthDate, @"-?\d+").Value;
                             double unixTimeStamp = Convert.ToDouble(digitString);
                             DateTime dateTime = UnixTimeStampToDateTime(unixTimeStamp);
                             _userData.DateOfBirth = dateTime.Date.ToString("d MMM yyyy");

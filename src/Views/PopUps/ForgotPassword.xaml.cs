@@ -44,6 +44,11 @@ namespace NumerologyExplorer.Views.PopUps
                             await PopupNavigation.Instance.PushAsync(new AlertPopUp("Success", "We processed your password recovery request!" + Environment.NewLine + Environment.NewLine +
                                 "A password recovery link has been sent to your email id. Please check your email in a few minutes" + Environment.NewLine + Environment.NewLine + "If you don't find the email in your inbox, please look in the Updates, Promotions & the Spam folders too."));
                         }
+                        else
+                        {
+                            Globals.ClosePopup();
+                            await PopupNavigation.Instance.PushAsync(new AlertPopUp("Error", "Sorry! We couldn't send you a password retrieval link"));
+                        }
 
                     }
                     else

@@ -766,7 +766,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
 				return _frameCommand ?? (_frameCommand = new Command<object>(sender =>
 				{
 					var s = ((Frame)sender).ClassId.Split(',');
-					AddtoRTF(s[0], s[1], s[2]);
+					AddtoRTF(s[0], s[1], s[s.Length - 1]);
 				}));
 			}
 		}

@@ -529,12 +529,12 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
         public Command<object> FrameCommand => _frameCommand ?? (_frameCommand = new Command<object>((sender) =>
         {
             string[] Categories = ((Frame)sender).ClassId.Split(new char[] { ',' });
-            AddtoRTF(Categories[0], Categories[1], Categories[2]);
+            AddtoRTF(Categories[0], Categories[1], Categories[Categories.Length - 1]);
         }));            
         public Command<object> LabelCommand => _labelCommand ?? (_labelCommand = new Command<object>((sender) =>
         {
             string[] Categories = ((Label)sender).ClassId.Split(new char[] {','});
-            AddtoRTF(Categories[0], Categories[1], Categories[2]);
+            AddtoRTF(Categories[0], Categories[1], Categories[Categories.Length - 1]);
         }));
         #endregion
 

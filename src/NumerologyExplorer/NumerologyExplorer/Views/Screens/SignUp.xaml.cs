@@ -104,6 +104,11 @@ namespace NumerologyExplorer.Views.Screens
                         return true;
                     }
                 }
+                else
+                {
+                    Globals.ClosePopup();
+                    await PopupNavigation.Instance.PushAsync(new AlertPopUp("Error", "Sorry! We couldn't create your account."), true);
+                }
             }
             catch (Exception ex)
             {
