@@ -1,62 +1,78 @@
+using NumerologyExplorer.Behaviors;
+using NumerologyExplorer.CommonMethods;
+using NumerologyExplorer.Models;
+using NumerologyExplorer.ViewModel.UserPredictionViewModel;
+using NumerologyExplorer.ViewModels;
+using RestSharp;
+using Rg.Plugins.Popup.Services;
+using System;
+using System.Linq;
+using System.Xml.Serialization;
+using Xamarin.Essentials;
 using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
 
 namespace NumerologyExplorer.Views.HoroscopeViews
 {
+    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class UserCharts : ContentView
     {
-        private sealed partial class CounterRowTemplate
+        private HoroscopeViewModel _horoscopeViewModel;
+        public UserCharts()
         {
-            internal object LoadDataTemplate()
+            InitializeComponent();
+            _horoscopeViewModel = new HoroscopeViewModel();
+            _horoscopeViewModel.ProfileData = new Library().SelectUserProfile();
+            LifePath();
+            Aspiration();
+            Personality();
+            CollectionListView.Behaviors.Add(new DirectionBehavior());
+            CollectionListView.ItemTemplate = new DataTemplate(new CounterRowTemplate().LoadDataTemplate);
+            BindingContext = new UserChartViewModel(Navigation);
+        }
+
+        private void GridListViewBtn_Switched(object sender, bool e)
+        {
+            if (e == true)
             {
-                var rowGrid = new Grid
-                {
-                    HeightRequest = 50,
-                    ColumnDefinitions =
-                    {
-                        new ColumnDefinition { Width = new GridLength(1.2, GridUnitType.Star) },
-                        new ColumnDefinition { Width = new GridLength (1,    GridUnitType.Star) },
-                        new ColumnDefinition { Width = new GridLength (1,    GridUnitType.Star) },
-                        new ColumnDefinition { Width = new GridLength (1.5,  GridUnitType.Star) },
-                        new ColumnDefinition { Width = new GridLength(1, GridUnitType.Star) },
-                        new ColumnDefinition { Width = new GridLength(1.7, GridUnitType.Star) },
-                        new ColumnDefinition { Width = new GridLength(1.7, GridUnitType.Star) },
-                        new ColumnDefinition { Width = new GridLength (1.2,  GridUnitType.Star) }
-                    }
-                };
-                rowGrid.SetBinding(Element.ClassIdProperty, "Id");
-
-                var yearCell = CreateColumn("Year", 0);
-                yearCell.HorizontalOptions = LayoutOptions.Center;
-                rowGrid.Children.Add(yearCell);
-                rowGrid.Children.Add(CreateColumn("Age", 1));
-                rowGrid.Children.Add(CreateColumn("First", 2));
-                rowGrid.Children.Add(CreateColumn("Middle", 3));
-                rowGrid.Children.Add(CreateColumn("Last", 4));
-                rowGrid.Children.Add(CreateColumn("TransitsValue", 5));
-                rowGrid.Children.Add(CreateColumn("Essences", 6));
-                rowGrid.Children.Add(CreateColumn("PYear", 7));
-
-                return new ViewCell
-                {
-                    View = rowGrid
-                };
+                GridListView.IsVisible = true;
+                CollectionListView.IsVisible = false;
             }
-
-            private static Grid CreateColumn(string path, int column)
+            else
             {
-                var label = new Label
-                {
-                    FontSize = 13,
-                    VerticalOptions = LayoutOptions.Center,
-                    HorizontalOptions = LayoutOptions.Center
-                };
-                label.SetDynamicResource(VisualElement.StyleProperty, "SubTitle");
-                label.SetBinding(Label.TextProperty, path);
+                GridListView.IsVisible = false;
+                CollectionListView.IsVisible = true;
+            }
+        }
+        private void LifePath()
+        {
+            LblLifePathE.Text = Convert.ToInt32(_horoscopeViewModel.ProfileData.Month_Day +
+                                                Convert.ToInt32(_horoscopeViewModel.GetLifePathEssences(_horoscopeViewModel.ProfileData.Day)))
+                                                .ToString();
+        }
+        private void Aspiration()
+        {
+            LblAspirationP.Text = Convert.ToInt32(FunctionExtensions.ReductionDown(_horoscopeViewModel.ProfileData.First, 1) +
+                                                  Convert.ToInt32(_horoscopeViewModel.ProfileData.Day))
+                                                  .ToString();
 
-                var cell = new Grid();
-                Grid.SetColumn(cell, column);
-                cell.Children.Add(label);
-                return cell;
+            LblAspirationE.Text = Convert.ToInt32(FunctionExtensions.ReductionDown(_horoscopeViewModel.ProfileData.Middle, 1) +
+                                                  Convert.ToInt32(_horoscopeViewModel.GetLifePathEssences(_horoscopeViewModel.ProfileData.Day)))
+                                                  .ToString();
+        }
+        private void Personality()
+        {
+            LblPersonalityE.Text = Convert.ToInt32(FunctionExtensions.ReductionDown(_horoscopeViewModel.ProfileData.Middle, 1) +
+                                                   Convert.ToInt32(_horoscopeViewModel.ProfileData.Day))
+                                                   .ToString();
+        }
+        protected override void OnParentSet()
+        {
+            base.OnParentSet();
+            if (_horoscopeViewModel.User.Id is null)
+            {
+                MainGrid.IsVisible = false;
+                NoDataGrid.IsVisible = true;
             }
         }
     }
