@@ -46,24 +46,24 @@ namespace NumerologyExplorer.Views.HoroscopeViews
         }
         private void LifePath()
         {
-            LblLifePathE.Text = Convert.ToInt32(_horoscopeViewModel.ProfileData.Month_Day +
-                                                Convert.ToInt32(_horoscopeViewModel.GetLifePathEssences(_horoscopeViewModel.ProfileData.Day)))
+            LblLifePathE.Text = (_horoscopeViewModel.ProfileData.Month_Day +
+                                                _horoscopeViewModel.GetLifePathEssences(_horoscopeViewModel.ProfileData.Day))
                                                 .ToString();
         }
         private void Aspiration()
         {
-            LblAspirationP.Text = Convert.ToInt32(FunctionExtensions.ReductionDown(_horoscopeViewModel.ProfileData.First, 1) +
-                                                  Convert.ToInt32(_horoscopeViewModel.ProfileData.Day))
+            LblAspirationP.Text = (FunctionExtensions.ReductionDown(_horoscopeViewModel.ProfileData.First, 1) +
+                                                  _horoscopeViewModel.ProfileData.Day)
                                                   .ToString();
 
-            LblAspirationE.Text = Convert.ToInt32(FunctionExtensions.ReductionDown(_horoscopeViewModel.ProfileData.Middle, 1) +
-                                                  Convert.ToInt32(_horoscopeViewModel.GetLifePathEssences(_horoscopeViewModel.ProfileData.Day)))
+            LblAspirationE.Text = (FunctionExtensions.ReductionDown(_horoscopeViewModel.ProfileData.Middle, 1) +
+                                                  _horoscopeViewModel.GetLifePathEssences(_horoscopeViewModel.ProfileData.Day))
                                                   .ToString();
         }
         private void Personality()
         {
-            LblPersonalityE.Text = Convert.ToInt32(FunctionExtensions.ReductionDown(_horoscopeViewModel.ProfileData.Middle, 1) +
-                                                   Convert.ToInt32(_horoscopeViewModel.ProfileData.Day))
+            LblPersonalityE.Text = (FunctionExtensions.ReductionDown(_horoscopeViewModel.ProfileData.Middle, 1) +
+                                                   _horoscopeViewModel.ProfileData.Day)
                                                    .ToString();
         }
         protected override void OnParentSet()

@@ -190,7 +190,7 @@ namespace NumerologyExplorer.Views.Other_Views
                         sWord += sChar.ToUpper();
                     }
                 }
-                txtFirstName.Text = sWord.ToString();
+                txtFirstName.Text = sWord;
             }
         }
 
@@ -221,7 +221,7 @@ namespace NumerologyExplorer.Views.Other_Views
                         sWord += sChar.ToUpper();
                     }
                 }
-                txtLastName.Text = sWord.ToString();
+                txtLastName.Text = sWord;
             }
         }
 
@@ -252,7 +252,7 @@ namespace NumerologyExplorer.Views.Other_Views
                         sWord += sChar.ToUpper();
                     }
                 }
-                txtMiddleName.Text = sWord.ToString();
+                txtMiddleName.Text = sWord;
             }
         }
 
@@ -283,7 +283,7 @@ namespace NumerologyExplorer.Views.Other_Views
                         sWord += sChar.ToUpper();
                     }
                 }
-                txtNickName.Text = sWord.ToString();
+                txtNickName.Text = sWord;
             }
         }
     }
