@@ -30,7 +30,7 @@ namespace NumerologyExplorer
             });
         }
 
-        private bool UpdateAppStartCount()
+        private bool IsFirstAppStart()
         {
             if (AppStartManager.Get().AppStartCount < 1)
             {
@@ -42,7 +42,7 @@ namespace NumerologyExplorer
 
         private void UpgradeDB()
         {
-            if (Globals.GetDatabaseVersion() < 1)
+            if (Globals.GetDatabaseVersion() < Globals.DATABASE_VERSION)
                 Globals.UpgradeDB();
         }
 

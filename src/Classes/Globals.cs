@@ -55,8 +55,8 @@ namespace NumerologyExplorer.Classes
                             var responseString = await response.Content.ReadAsStringAsync().ConfigureAwait(false);
                             Regex re = new Regex(@"(?<=""htlgb"">)(\d{1,3}\.\d{1,3}\.{0,1}\d{0,3})(?=<\/span>)", RegexOptions.Compiled);
                             var match = re.Matches(responseString);
-                            var html = match.Count > 0 ? match[0].Value : "Unknown";
-                            if (html != "Unknown" && html != appVersion)
+                            var storeVersion = match.Count > 0 ? match[0].Value : "Unknown";
+                            if (storeVersion != "Unknown" && storeVersion != appVersion)
                             {
                                 await PopupNavigation.Instance.PushAsync(new UpdateAppPopUp(), true);
                             }
@@ -90,7 +90,7 @@ namespace NumerologyExplorer.Classes
                 VersionInfoModel.VersionInfo versionInfo = VersionInfoModel.GetVersionInfo();
                 if (versionInfo != null)
                 {
-                    version = (double)versionInfo.Version;
+                    version = versionInfo.Version;
                 }
             }
             catch (SQLiteException ex)
@@ -220,8 +220,8 @@ namespace NumerologyExplorer.Classes
                             DateTime dateTime = UnixTimeStampToDateTime(unixTimeStamp);
                             _userData.DateOfBirth = dateTime.Date.ToString("d MMM yyyy");
                             var tsString = dateTime.TimeOfDay.ToString();
-                            var timeSpan = Convert.ToDateTime(tsString).ToString("h:mm tt").ToUpper();
-                            _userData.BirthTime = timeSpan;
+                            var birthTime = Convert.ToDateTime(tsString).ToString("h:mm tt").ToUpper();
+                            _userData.BirthTime = birthTime;
                             var dbdata = NumerologyModel.GetSetting().FirstOrDefault(u => u.FullName.ToLower() == _userData.FullName.ToLower());
                             if (dbdata != null)
                             {

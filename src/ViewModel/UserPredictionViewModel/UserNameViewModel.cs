@@ -42,8 +42,8 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
             FramePersonalityNum.ClassId = "Personality" + "," + Globals.PredictionModel.PersonalityNumber + ",Personality";
             LblMinorPrsn = Globals.PredictionModel.MinorPersonality;
             FrameMinorPrsn.ClassId = "MinorPersonality" + "," + Globals.PredictionModel.MinorPersonality + ",MinorPersonality";
-            string FirstCharValue = Globals.CurrentUserModel.FullName.Substring(0, 1).ToString();
-            string FirstCharnum = $"{ NumerologyCls.GetNameValue(Globals.CurrentUserModel.FirstName.Substring(0, 1).ToString())}";
+            string FirstCharValue = Globals.CurrentUserModel.FullName.Substring(0, 1);
+            string FirstCharnum = $"{ NumerologyCls.GetNameValue(Globals.CurrentUserModel.FirstName.Substring(0, 1))}";
             FirstCharnum = FirstCharnum + ")";
             LblCornerStone = FirstCharValue + " (" + FirstCharnum;            FrameCornerStone.ClassId = "CornerStone" + "," + Globals.PredictionModel.CornerStone + ",CornerStone";
             LblCapStone = Globals.CurrentUserModel.FirstName.Substring(Globals.CurrentUserModel.FirstName.Length-1, 1) + " (" + NumerologyCls.GetNameValue(Globals.CurrentUserModel.FirstName.Substring(Globals.CurrentUserModel.FirstName.Length-1, 1)).ToString() + ")";
@@ -58,14 +58,14 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
             PredictionSubconciousSelf.ClassId = "SubconciousSelf" + "," + Globals.PredictionModel.SubconciousSelf + ",SubconciousSelf";
             PredictionSubconciousSelfName.ClassId = "SubconciousSelf" + "," + Globals.PredictionModel.SubconciousSelf + ",SubconciousSelf";
             string[] spearator = { "," };
-            string CurrentUserAlphabet = Globals.PredictionModel.HiddenPassion;
+            string hiddenPassion = Globals.PredictionModel.HiddenPassion;
 
-            if (CurrentUserAlphabet != null)
+            if (hiddenPassion != null)
             {
 
                 int Count = 1;
                 
-                string[] strlist = CurrentUserAlphabet.Split(spearator, StringSplitOptions.None);
+                string[] strlist = hiddenPassion.Split(spearator, StringSplitOptions.None);
                 if (strlist.Length == 1)
                 {
                     LblHiddenPassion = strlist[0];

@@ -765,8 +765,8 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
 			{
 				return _frameCommand ?? (_frameCommand = new Command<object>(sender =>
 				{
-					var s = ((Frame)sender).ClassId.Split(',');
-					AddtoRTF(s[0], s[1], s[s.Length - 1]);
+					var parts = ((Frame)sender).ClassId.Split(',');
+					AddtoRTF(parts[0], parts[1], parts[parts.Length - 1]);
 				}));
 			}
 		}
