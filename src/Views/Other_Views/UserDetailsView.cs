@@ -60,7 +60,7 @@ namespace NumerologyExplorer.Views.Other_Views
             if (!string.IsNullOrEmpty(txtFirstName.Text))
             {
                 lblFirstNameValidate.IsVisible = false;
-                FrameFirstName.BorderColor = Color.FromHex("#292937");
+                FrameFirstName.BorderColor = FieldBorderColor;
             }
             else
             {
@@ -70,7 +70,7 @@ namespace NumerologyExplorer.Views.Other_Views
             if (!string.IsNullOrEmpty(txtDate.Text))
             {
                 lblDateValidate.IsVisible = false;
-                FrameDate.BorderColor = Color.FromHex("#292937");
+                FrameDate.BorderColor = FieldBorderColor;
             }
             else
             {
@@ -80,7 +80,7 @@ namespace NumerologyExplorer.Views.Other_Views
             if (!string.IsNullOrEmpty(txtTime.Text))
             {
                 lblTimeValidate.IsVisible = false;
-                FrameTime.BorderColor = Color.FromHex("#292937");
+                FrameTime.BorderColor = FieldBorderColor;
             }
             else
             {
