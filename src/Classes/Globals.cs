@@ -54,8 +54,8 @@ namespace NumerologyExplorer.Classes
                             response.EnsureSuccessStatusCode();
                             var responseString = await response.Content.ReadAsStringAsync().ConfigureAwait(false);
                             Regex re = new Regex(@"(?<=""htlgb"">)(\d{1,3}\.\d{1,3}\.{0,1}\d{0,3})(?=<\/span>)", RegexOptions.Compiled);
-                            var match = re.Matches(responseString);
-                            var storeVersion = match.Count > 0 ? match[0].Value : "Unknown";
+                            var matches = re.Matches(responseString);
+                            var storeVersion = matches.Count > 0 ? matches[0].Value : "Unknown";
                             if (storeVersion != "Unknown" && storeVersion != appVersion)
                             {
                                 await PopupNavigation.Instance.PushAsync(new UpdateAppPopUp(), true);
@@ -220,8 +220,7 @@ namespace NumerologyExplorer.Classes
                             DateTime dateTime = UnixTimeStampToDateTime(unixTimeStamp);
                             _userData.DateOfBirth = dateTime.Date.ToString("d MMM yyyy");
                             var tsString = dateTime.TimeOfDay.ToString();
-                            var birthTime = Convert.ToDateTime(tsString).ToString("h:mm tt").ToUpper();
-                            _userData.BirthTime = birthTime;
+                            _userData.BirthTime = Convert.ToDateTime(tsString).ToString("h:mm tt").ToUpper();
                             var dbdata = NumerologyModel.GetSetting().FirstOrDefault(u => u.FullName.ToLower() == _userData.FullName.ToLower());
                             if (dbdata != null)
                             {

@@ -315,8 +315,8 @@ namespace NumerologyExplorer.ViewModel.Pages_ViewModel
 
         public async void DeleteUserPopUp_OnClick(int id)
         {
-            NumerologyModel.DeleteSetting(Convert.ToInt32(id));
-            NumerologyModel.NumerologyData currentUser = UserDetails.FirstOrDefault(u => u.Id == Convert.ToInt32(id));
+            NumerologyModel.DeleteSetting(id);
+            NumerologyModel.NumerologyData currentUser = UserDetails.FirstOrDefault(u => u.Id == id);
 
             _userEntries.Remove(currentUser);
 

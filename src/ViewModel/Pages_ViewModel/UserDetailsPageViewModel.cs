@@ -60,13 +60,11 @@ namespace NumerologyExplorer.ViewModel.Pages_ViewModel
 
             if (userData == null)
             {
-                UserDetailsView userDetailsView = new UserDetailsView();
-                View.Content = userDetailsView;
+                View.Content = new UserDetailsView();
             }
             else
             {
-                UserDetailsView userDetailsView = new UserDetailsView(userData);
-                View.Content = userDetailsView;
+                View.Content = new UserDetailsView(userData);
             }
         }
     }

@@ -31,8 +31,7 @@ namespace NumerologyExplorer.Views.Screens
                 lines.RemoveAt(0);
             }
 
-            string rtf = string.Join(Environment.NewLine, lines);
-            RtfDataView.Text = rtf;
+            RtfDataView.Text = string.Join(Environment.NewLine, lines);
         }
 
         protected override bool OnBackButtonPressed()
