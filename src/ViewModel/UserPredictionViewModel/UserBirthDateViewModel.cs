@@ -188,7 +188,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
             set
             {
                 _lblDOB = value;
-                OnPropertyChanged("_lblDOB");
+                OnPropertyChanged("LblDOB");
             }
         }
         public string LblBirthDayP
@@ -197,7 +197,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
             set
             {
                 _lblBirthDayP = value;
-                OnPropertyChanged("_lblBirthDayP");
+                OnPropertyChanged("LblBirthDayP");
             }
         }
         public string LblEccentricityN
@@ -206,7 +206,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
             set
             {
                 _lblEccentricityN = value;
-                OnPropertyChanged("_lblEccentricityN");
+                OnPropertyChanged("LblEccentricityN");
             }
         }
         public string LblLifePN
@@ -215,7 +215,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
             set
             {
                 _lblLifePN = value;
-                OnPropertyChanged("_lblLifePN");
+                OnPropertyChanged("LblLifePN");
             }
         }
         public string LblMaturiyN
@@ -224,7 +224,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
             set
             {
                 _lblMaturiyN = value;
-                OnPropertyChanged("_lblMaturiyN");
+                OnPropertyChanged("LblMaturiyN");
             }
         }
         public string LblBirthdayN
@@ -233,7 +233,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
             set
             {
                 _lblBirthdayN = value;
-                OnPropertyChanged("_lblBirthdayN");
+                OnPropertyChanged("LblBirthdayN");
             }
         }
         public string LblPersonalYearN
@@ -242,7 +242,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
             set
             {
                 _lblPersonalYearN = value;
-                OnPropertyChanged("_lblPersonalYearN");
+                OnPropertyChanged("LblPersonalYearN");
             }
         }
         public string LblCycle1AgesValue
@@ -251,7 +251,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
             set
             {
                 _lblCycle1AgesValue = value;
-                OnPropertyChanged("_lblCycle1AgesValue");
+                OnPropertyChanged("LblCycle1AgesValue");
             }
         }
         public string LblCycle2AgesValue
@@ -260,7 +260,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
             set
             {
                 _lblCycle2AgesValue = value;
-                OnPropertyChanged("_lblCycle2AgesValue");
+                OnPropertyChanged("LblCycle2AgesValue");
             }
         }
         public string LblCycle3AgesValue
@@ -269,7 +269,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
             set
             {
                 _lblCycle3AgesValue = value;
-                OnPropertyChanged("_lblCycle3AgesValue");
+                OnPropertyChanged("LblCycle3AgesValue");
             }
         }
         public string LblCycle1Ages
@@ -278,7 +278,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
             set
             {
                 _lblCycle1Ages = value;
-                OnPropertyChanged("_lblCycle1Ages");
+                OnPropertyChanged("LblCycle1Ages");
             }
         }
         public string LblCycle2Ages
@@ -287,7 +287,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
             set
             {
                 _lblCycle2Ages = value;
-                OnPropertyChanged("_lblCycle2Ages");
+                OnPropertyChanged("LblCycle2Ages");
             }
         }
         public string LblCycle3Ages
@@ -296,7 +296,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
             set
             {
                 _lblCycle3Ages = value;
-                OnPropertyChanged("_lblCycle3Ages");
+                OnPropertyChanged("LblCycle3Ages");
             }
         }
         public string LblAges1
@@ -305,7 +305,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
             set
             {
                 _lblAges1 = value;
-                OnPropertyChanged("_lblAges1");
+                OnPropertyChanged("LblAges1");
             }
         }
         public string LblAges2
@@ -314,7 +314,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
             set
             {
                 _lblAges2 = value;
-                OnPropertyChanged("_lblAges2");
+                OnPropertyChanged("LblAges2");
             }
         }
         public string LblAges3
@@ -323,7 +323,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
             set
             {
                 _lblAges3 = value;
-                OnPropertyChanged("_lblAges3");
+                OnPropertyChanged("LblAges3");
             }
         }
         public string LblAges4
@@ -332,7 +332,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
             set
             {
                 _lblAges4 = value;
-                OnPropertyChanged("_lblAges4");
+                OnPropertyChanged("LblAges4");
             }
         }
         public string LblPinnacles1
@@ -341,7 +341,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
             set
             {
                 _lblPinnacles1 = value;
-                OnPropertyChanged("_lblPinnacles1");
+                OnPropertyChanged("LblPinnacles1");
             }
         }
         public string LblPinnacles2
@@ -350,7 +350,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
             set
             {
                 _lblPinnacles2 = value;
-                OnPropertyChanged("_lblPinnacles2");
+                OnPropertyChanged("LblPinnacles2");
             }
         }
         public string LblPinnacles3
@@ -359,7 +359,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
             set
             {
                 _lblPinnacles3 = value;
-                OnPropertyChanged("_lblPinnacles3");
+                OnPropertyChanged("LblPinnacles3");
             }
         }
         public string LblPinnacles4
@@ -368,7 +368,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
             set
             {
                 _lblPinnacles4 = value;
-                OnPropertyChanged("_lblPinnacles4");
+                OnPropertyChanged("LblPinnacles4");
             }
         }
         public string LblChallenges1
@@ -377,7 +377,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
             set
             {
                 _lblChallenges1 = value;
-                OnPropertyChanged("_lblChallenges1");
+                OnPropertyChanged("LblChallenges1");
             }
         }
         public string LblChallenges2
@@ -386,7 +386,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
             set
             {
                 _lblChallenges2 = value;
-                OnPropertyChanged("_lblChallenges2");
+                OnPropertyChanged("LblChallenges2");
             }
         }
         public string LblChallenges3
@@ -395,7 +395,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
             set
             {
                 _lblChallenges3 = value;
-                OnPropertyChanged("_lblChallenges3");
+                OnPropertyChanged("LblChallenges3");
             }
         }
         public string LblChallenges4
@@ -404,7 +404,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
             set
             {
                 _lblChallenges4 = value;
-                OnPropertyChanged("_lblChallenges4");
+                OnPropertyChanged("LblChallenges4");
             }
         }
 
@@ -414,7 +414,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
             set
             {
                 _frameLifePN = value;
-                OnPropertyChanged("_frameLifePN");
+                OnPropertyChanged("FrameLifePN");
             }
         }
         public Frame FrameBirthdayN
@@ -423,7 +423,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
             set
             {
                 _frameBirthdayN = value;
-                OnPropertyChanged("_frameBirthdayN");
+                OnPropertyChanged("FrameBirthdayN");
             }
         }
         public Frame FramePersonalYearN
@@ -432,7 +432,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
             set
             {
                 _framePersonalYearN = value;
-                OnPropertyChanged("_framePersonalYearN");
+                OnPropertyChanged("FramePersonalYearN");
             }
         }
         public Frame FrameMaturiyN
@@ -441,7 +441,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
             set
             {
                 _frameMaturiyN = value;
-                OnPropertyChanged("_frameMaturiyN");
+                OnPropertyChanged("FrameMaturiyN");
             }
         }
 
@@ -451,7 +451,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
             set
             {
                 _gridCycle1AgesValue = value;
-                OnPropertyChanged("_gridCycle1AgesValue");
+                OnPropertyChanged("GridCycle1AgesValue");
             }
         }
         public Grid GridCycle2AgesValue
@@ -460,7 +460,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
             set
             {
                 _gridCycle2AgesValue = value;
-                OnPropertyChanged("_gridCycle2AgesValue");
+                OnPropertyChanged("GridCycle2AgesValue");
             }
         }
         public Grid GridCycle3AgesValue
@@ -469,7 +469,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
             set
             {
                 _gridCycle3AgesValue = value;
-                OnPropertyChanged("_gridCycle3AgesValue");
+                OnPropertyChanged("GridCycle3AgesValue");
             }
         }
         public Grid GridPinnacles1
@@ -478,7 +478,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
             set
             {
                 _gridPinnacles1 = value;
-                OnPropertyChanged("_gridPinnacles1");
+                OnPropertyChanged("GridPinnacles1");
             }
         }
         public Grid GridPinnacles2
@@ -487,7 +487,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
             set
             {
                 _gridPinnacles2 = value;
-                OnPropertyChanged("_gridPinnacles2");
+                OnPropertyChanged("GridPinnacles2");
             }
         }
         public Grid GridPinnacles3
@@ -496,7 +496,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
             set
             {
                 _gridPinnacles3 = value;
-                OnPropertyChanged("_gridPinnacles3");
+                OnPropertyChanged("GridPinnacles3");
             }
         }
         public Grid GridPinnacles4
@@ -505,7 +505,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
             set
             {
                 _gridPinnacles4 = value;
-                OnPropertyChanged("_gridPinnacles4");
+                OnPropertyChanged("GridPinnacles4");
             }
         }
         public Grid GridChallenges1
@@ -514,7 +514,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
             set
             {
                 _gridChallenges1 = value;
-                OnPropertyChanged("_gridChallenges1");
+                OnPropertyChanged("GridChallenges1");
             }
         }
         public Grid GridChallenges2
@@ -523,7 +523,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
             set
             {
                 _gridChallenges2 = value;
-                OnPropertyChanged("_gridChallenges2");
+                OnPropertyChanged("GridChallenges2");
             }
         }
         public Grid GridChallenges3
@@ -532,7 +532,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
             set
             {
                 _gridChallenges3 = value;
-                OnPropertyChanged("_gridChallenges3");
+                OnPropertyChanged("GridChallenges3");
             }
         }
         public Grid GridChallenges4
@@ -541,7 +541,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
             set
             {
                 _gridChallenges4 = value;
-                OnPropertyChanged("_gridChallenges4");
+                OnPropertyChanged("GridChallenges4");
             }
         }
         #endregion

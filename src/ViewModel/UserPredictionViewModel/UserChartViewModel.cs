@@ -109,7 +109,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
             set
             {
                 _lblLifePathE = value;
-                OnPropertyChanged("_lblLifePathE");
+                OnPropertyChanged("LblLifePathE");
             }
         }
         public string LblAspirationE
@@ -118,7 +118,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
             set
             {
                 _lblAspirationE = value;
-                OnPropertyChanged("_lblAspirationE");
+                OnPropertyChanged("LblAspirationE");
             }
         }
         public string LblAspirationP
@@ -127,7 +127,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
             set
             {
                 _lblAspirationP = value;
-                OnPropertyChanged("_lblAspirationP");
+                OnPropertyChanged("LblAspirationP");
             }
         }
         public string LblPersonalityE
@@ -136,7 +136,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
             set
             {
                 _lblPersonalityE = value;
-                OnPropertyChanged("_lblPersonalityE");
+                OnPropertyChanged("LblPersonalityE");
             }
         }
 
@@ -147,7 +147,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
             set
             {
                 _frameLifePathE = value;
-                OnPropertyChanged("_frameLifePathE");
+                OnPropertyChanged("FrameLifePathE");
             }
         }
         public Frame FrameAspirationE
@@ -156,7 +156,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
             set
             {
                 _frameAspirationE = value;
-                OnPropertyChanged("_frameAspirationE");
+                OnPropertyChanged("FrameAspirationE");
             }
         }
         public Frame FrameAspirationP
@@ -165,7 +165,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
             set
             {
                 _frameAspirationP = value;
-                OnPropertyChanged("_frameAspirationP");
+                OnPropertyChanged("FrameAspirationP");
             }
         }
         public Frame FramePersonalityE
@@ -174,7 +174,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
             set
             {
                 _framePersonalityE = value;
-                OnPropertyChanged("_framePersonalityE");
+                OnPropertyChanged("FramePersonalityE");
             }
         }
         #endregion

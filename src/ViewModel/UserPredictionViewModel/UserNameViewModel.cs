@@ -130,7 +130,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
             set
             {
                 _lblFullName = value;
-                OnPropertyChanged("_lblFullName");
+                OnPropertyChanged("LblFullName");
             }
         }
         string _lblNickName = string.Empty;
@@ -140,7 +140,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
             set
             {
                 _lblNickName = value;
-                OnPropertyChanged("_lblNickName");
+                OnPropertyChanged("LblNickName");
             }
         }
         string _lblFullNameNum = string.Empty;
@@ -150,7 +150,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
             set
             {
                 _lblFullNameNum = value;
-                OnPropertyChanged("_lblFullNameNum");
+                OnPropertyChanged("LblFullNameNum");
             }
         }
         string _lblMiddleNameNum = string.Empty;
@@ -160,7 +160,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
             set
             {
                 _lblMiddleNameNum = value;
-                OnPropertyChanged("_lblMiddleNameNum");
+                OnPropertyChanged("LblMiddleNameNum");
             }
         }
         string _lblLastNameNum = string.Empty;
@@ -170,7 +170,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
             set
             {
                 _lblLastNameNum = value;
-                OnPropertyChanged("_lblLastNameNum");
+                OnPropertyChanged("LblLastNameNum");
             }
         }
         string _lblFirstVowel = string.Empty;
@@ -180,7 +180,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
             set
             {
                 _lblFirstVowel = value;
-                OnPropertyChanged("_lblFirstVowel");
+                OnPropertyChanged("LblFirstVowels");
             }
         }
         string _lblIntensity = string.Empty;
@@ -190,7 +190,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
             set
             {
                 _lblIntensity = value;
-                OnPropertyChanged("_lblIntensity");
+                OnPropertyChanged("LblIntensity");
             }
         }
         string _LblExpressionNum = string.Empty;
@@ -200,7 +200,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
             set
             {
                 _LblExpressionNum = value;
-                OnPropertyChanged("_LblExpressionNum");
+                OnPropertyChanged("LblExpressionNum");
             }
         }
         Frame _frameExpressionNum = new Frame();
@@ -210,7 +210,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
             set
             {
                 _frameExpressionNum = value;
-                OnPropertyChanged("_frameExpressionNum");
+                OnPropertyChanged("FrameExpressionNum");
             }
         }
         #region  Minor exp
@@ -221,7 +221,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
             set
             {
                 _lblMinorExp = value;
-                OnPropertyChanged("_lblMinorExp");
+                OnPropertyChanged("LblMinorExp");
             }
         }
         Frame _frameMinorExp = new Frame();
@@ -231,7 +231,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
             set
             {
                 _frameMinorExp = value;
-                OnPropertyChanged("_frameMinorExp");
+                OnPropertyChanged("FrameMinorExp");
             }
         }
         #endregion
@@ -243,7 +243,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
             set
             {
                 _lblAspirationNum = value;
-                OnPropertyChanged("_lblAspirationNum");
+                OnPropertyChanged("LblAspirationNum");
             }
         }
         Frame _frameAspirationNum = new Frame();
@@ -253,7 +253,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
             set
             {
                 _frameAspirationNum = value;
-                OnPropertyChanged("_frameAspirationNum");
+                OnPropertyChanged("FrameAspirationNum");
             }
         }
         #endregion
@@ -265,7 +265,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
             set
             {
                 _lblMinorAsp = value;
-                OnPropertyChanged("_lblMinorAsp");
+                OnPropertyChanged("LblMinorAsp");
             }
         }
 
@@ -276,7 +276,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
             set
             {
                 _frameMinorAsp = value;
-                OnPropertyChanged("_frameMinorAsp");
+                OnPropertyChanged("FrameMinorAsp");
             }
         }
         #endregion
@@ -289,7 +289,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
             set
             {
                 _lblPersonalityNum = value;
-                OnPropertyChanged("_lblPersonalityNum");
+                OnPropertyChanged("LblPersonalityNum");
             }
         }
         Frame _framePersonalityNum = new Frame();
@@ -299,7 +299,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
             set
             {
                 _framePersonalityNum = value;
-                OnPropertyChanged("_framePersonalityNum");
+                OnPropertyChanged("FramePersonalityNum");
             }
         }
         #endregion
@@ -311,7 +311,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
             set
             {
                 _lblMinorPrsn = value;
-                OnPropertyChanged("_lblMinorPrsn");
+                OnPropertyChanged("LblMinorPrsn");
             }
         }
         Frame _frameMinorPrsn = new Frame();
@@ -321,7 +321,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
             set
             {
                 _frameMinorPrsn = value;
-                OnPropertyChanged("_frameMinorPrsn");
+                OnPropertyChanged("FrameMinorPrsn");
             }
         }
         #endregion
@@ -333,7 +333,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
             set
             {
                 _lblCornerStone = value;
-                OnPropertyChanged("_lblCornerStone");
+                OnPropertyChanged("LblCornerStone");
             }
         }
         Frame _frameCornerStone = new Frame();
@@ -343,7 +343,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
             set
             {
                 _frameCornerStone = value;
-                OnPropertyChanged("_frameCornerStone");
+                OnPropertyChanged("FrameCornerStone");
             }
         }
         #endregion
@@ -355,7 +355,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
             set
             {
                 _lblCapStone = value;
-                OnPropertyChanged("_lblCapStone");
+                OnPropertyChanged("LblCapStone");
             }
         }
         Frame _frameCapStone = new Frame();
@@ -365,7 +365,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
             set
             {
                 _frameCapStone = value;
-                OnPropertyChanged("_frameCapStone");
+                OnPropertyChanged("FrameCapStone");
             }
         }
         #endregion
@@ -378,7 +378,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
             set
             {
                 _lblRotionalThou = value;
-                OnPropertyChanged("_lblRotionalThou");
+                OnPropertyChanged("LblRotionalThou");
             }
         }
         Label _predictionRotionalThou = new Label();
@@ -388,7 +388,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
             set
             {
                 _predictionRotionalThou = value;
-                OnPropertyChanged("_predictionRotionalThou");
+                OnPropertyChanged("PredictionRotionalThou");
             }
         }
         Label _predictionRotionalName = new Label();
@@ -398,7 +398,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
             set
             {
                 _predictionRotionalName = value;
-                OnPropertyChanged("_predictionRotionalName");
+                OnPropertyChanged("PredictionRotionalName");
             }
         }
         #endregion
@@ -410,7 +410,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
             set
             {
                 _lblBalanceNum = value;
-                OnPropertyChanged("_lblBalanceNum");
+                OnPropertyChanged("LblBalanceNum");
             }
         }
         Label _predictionBalanceNum = new Label();
@@ -420,7 +420,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
             set
             {
                 _predictionBalanceNum = value;
-                OnPropertyChanged("_predictionBalanceNum");
+                OnPropertyChanged("PredictionBalanceNum");
             }
         }
         Label _predictionBalanceNumName = new Label();
@@ -430,7 +430,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
             set
             {
                 _predictionBalanceNumName = value;
-                OnPropertyChanged("_predictionBalanceNumName");
+                OnPropertyChanged("PredictionBalanceNumName");
             }
         }
         #endregion
@@ -442,7 +442,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
             set
             {
                 _lblSubconciousSelf = value;
-                OnPropertyChanged("_lblSubconciousSelf");
+                OnPropertyChanged("LblSubconciousSelf");
             }
         }
         Label _predictionSubconciousSelf = new Label();
@@ -452,7 +452,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
             set
             {
                 _predictionSubconciousSelf = value;
-                OnPropertyChanged("_predictionSubconciousSelf");
+                OnPropertyChanged("PredictionSubconciousSelf");
             }
         }
         Label _predictionSubconciousSelfName = new Label();
@@ -462,7 +462,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
             set
             {
                 _predictionSubconciousSelfName = value;
-                OnPropertyChanged("_predictionSubconciousSelfName");
+                OnPropertyChanged("PredictionSubconciousSelfName");
             }
         }
         #endregion
@@ -474,7 +474,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
             set
             {
                 _lblHiddenPassion = value;
-                OnPropertyChanged("_lblHiddenPassion");
+                OnPropertyChanged("LblHiddenPassion");
             }
         }
         string _lblHiddenPassion2 = string.Empty;
@@ -484,7 +484,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
             set
             {
                 _lblHiddenPassion2 = value;
-                OnPropertyChanged("_lblHiddenPassion2");
+                OnPropertyChanged("LblHiddenPassion2");
             }
         }
         Label _predictionHiddenPassion = new Label();
@@ -494,7 +494,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
             set
             {
                 _predictionHiddenPassion = value;
-                OnPropertyChanged("_frameExpressionNum");
+                OnPropertyChanged("PredictionHiddenPassion");
             }
         }
         Label _predictionHiddenPassionName = new Label();
@@ -504,7 +504,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
             set
             {
                 _predictionHiddenPassionName = value;
-                OnPropertyChanged("_predictionHiddenPassionName");
+                OnPropertyChanged("PredictionHiddenPassionName");
             }
         }
         Command<object> _labelCommand;
@@ -519,7 +519,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
             set
             {
                 _vowelsList = value;
-                OnPropertyChanged("_vowelsList");
+                OnPropertyChanged("VowelsList");
             }
         } 
         #endregion

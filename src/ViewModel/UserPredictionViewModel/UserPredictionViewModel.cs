@@ -20,7 +20,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
 			set
 			{
 				_lblExpression = value;
-				OnPropertyChanged("_lblExpression");
+				OnPropertyChanged("LblExpression");
 			}
 		}
 
@@ -32,7 +32,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
 			set
 			{
 				_lblMinorExp = value;
-				OnPropertyChanged("_lblMinorExp");
+				OnPropertyChanged("LblMinorExp");
 			}
 		}
 
@@ -44,7 +44,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
 			set
 			{
 				_lblAspiration = value;
-				OnPropertyChanged("_lblAspiration");
+				OnPropertyChanged("LblAspiration");
 			}
 		}
 
@@ -56,7 +56,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
 			set
 			{
 				_lblMinorA = value;
-				OnPropertyChanged("_lblMinorA");
+				OnPropertyChanged("LblMinorA");
 			}
 		}
 
@@ -68,7 +68,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
 			set
 			{
 				_lblPersonalityNumber = value;
-				OnPropertyChanged("_lblPersonalityNumber");
+				OnPropertyChanged("LblPersonalityNumber");
 			}
 		}
 
@@ -80,7 +80,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
 			set
 			{
 				_lblMinorPersonality = value;
-				OnPropertyChanged("_lblMinorPersonality");
+				OnPropertyChanged("LblMinorPersonality");
 			}
 		}
 
@@ -92,7 +92,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
 			set
 			{
 				_lblCornerStone = value;
-				OnPropertyChanged("_lblCornerStone");
+				OnPropertyChanged("LblCornerStone");
 			}
 		}
 
@@ -104,7 +104,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
 			set
 			{
 				_lblCapStone = value;
-				OnPropertyChanged("_lblCapStone");
+				OnPropertyChanged("LblCapStone");
 			}
 		}
 
@@ -116,7 +116,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
 			set
 			{
 				_lblRationalT = value;
-				OnPropertyChanged("_lblRationalT");
+				OnPropertyChanged("LblRationalT");
 			}
 		}
 
@@ -128,7 +128,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
 			set
 			{
 				_lblBalanceN = value;
-				OnPropertyChanged("_lblBalanceN");
+				OnPropertyChanged("LblBalanceN");
 			}
 		}
 
@@ -140,7 +140,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
 			set
 			{
 				_lblSubconciousSelf = value;
-				OnPropertyChanged("_lblSubconciousSelf");
+				OnPropertyChanged("LblSubconciousSelf");
 			}
 		}
 
@@ -152,7 +152,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
 			set
 			{
 				_lblHiddenP = value;
-				OnPropertyChanged("_lblHiddenP");
+				OnPropertyChanged("LblHiddenP");
 			}
 		}
 
@@ -164,7 +164,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
 			set
 			{
 				_lblLifePathN = value;
-				OnPropertyChanged("_lblLifePathN");
+				OnPropertyChanged("LblLifePathN");
 			}
 		}
 
@@ -176,7 +176,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
 			set
 			{
 				_lblMaturityN = value;
-				OnPropertyChanged("_lblMaturityN");
+				OnPropertyChanged("LblMaturityN");
 			}
 		}
 
@@ -188,7 +188,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
 			set
 			{
 				_lblBirthdayN = value;
-				OnPropertyChanged("_lblBirthdayN");
+				OnPropertyChanged("LblBirthdayN");
 			}
 		}
 
@@ -200,7 +200,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
 			set
 			{
 				_lblPersonalYN = value;
-				OnPropertyChanged("_lblPersonalYN");
+				OnPropertyChanged("LblPersonalYN");
 			}
 		}
 
@@ -212,7 +212,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
 			set
 			{
 				_lblFirstP = value;
-				OnPropertyChanged("_lblFirstP");
+				OnPropertyChanged("LblFirstP");
 			}
 		}
 
@@ -224,7 +224,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
 			set
 			{
 				_lblSecondP = value;
-				OnPropertyChanged("_lblSecondP");
+				OnPropertyChanged("LblSecondP");
 			}
 		}
 
@@ -236,7 +236,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
 			set
 			{
 				_lblThirdP = value;
-				OnPropertyChanged("_lblThirdP");
+				OnPropertyChanged("LblThirdP");
 			}
 		}
 
@@ -248,7 +248,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
 			set
 			{
 				_lblFourthP = value;
-				OnPropertyChanged("_lblFourthP");
+				OnPropertyChanged("LblFourthP");
 			}
 		}
 
@@ -260,7 +260,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
 			set
 			{
 				_lblFirstC = value;
-				OnPropertyChanged("_lblFirstC");
+				OnPropertyChanged("LblFirstC");
 			}
 		}
 
@@ -272,7 +272,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
 			set
 			{
 				_lblSecondC = value;
-				OnPropertyChanged("_lblSecondC");
+				OnPropertyChanged("LblSecondC");
 			}
 		}
 
@@ -284,7 +284,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
 			set
 			{
 				_lblThirdC = value;
-				OnPropertyChanged("_lblThirdC");
+				OnPropertyChanged("LblThirdC");
 			}
 		}
 
@@ -296,7 +296,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
 			set
 			{
 				_lblFourthC = value;
-				OnPropertyChanged("_lblFourthC");
+				OnPropertyChanged("LblFourthC");
 			}
 		}
 
@@ -308,7 +308,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
 			set
 			{
 				_lblPeriodCEY = value;
-				OnPropertyChanged("_lblPeriodCEY");
+				OnPropertyChanged("LblPeriodCEY");
 			}
 		}
 
@@ -320,7 +320,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
 			set
 			{
 				_lblPeriodCPY = value;
-				OnPropertyChanged("_lblPeriodCPY");
+				OnPropertyChanged("LblPeriodCPY");
 			}
 		}
 
@@ -332,7 +332,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
 			set
 			{
 				_lblPeriodCLY = value;
-				OnPropertyChanged("_lblPeriodCLY");
+				OnPropertyChanged("LblPeriodCLY");
 			}
 		}
 
@@ -344,7 +344,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
 			set
 			{
 				_lblBridgeLE = value;
-				OnPropertyChanged("_lblBridgeLE");
+				OnPropertyChanged("LblBridgeLE");
 			}
 		}
 
@@ -356,7 +356,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
 			set
 			{
 				_lblBridgeAE = value;
-				OnPropertyChanged("_lblBridgeAE");
+				OnPropertyChanged("LblBridgeAE");
 			}
 		}
 
@@ -368,7 +368,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
 			set
 			{
 				_lblBridgeAP = value;
-				OnPropertyChanged("_lblBridgeAP");
+				OnPropertyChanged("LblBridgeAP");
 			}
 		}
 
@@ -380,7 +380,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
 			set
 			{
 				_lblBridgePE = value;
-				OnPropertyChanged("_lblBridgePE");
+				OnPropertyChanged("LblBridgePE");
 			}
 		}
 
@@ -392,7 +392,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
 			set
 			{
 				_frameExpression = value;
-				OnPropertyChanged("_frameExpression");
+				OnPropertyChanged("FrameExpression");
 			}
 		}
 
@@ -404,7 +404,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
 			set
 			{
 				_frameMinorExp = value;
-				OnPropertyChanged("_frameMinorExp");
+				OnPropertyChanged("FrameMinorExp");
 			}
 		}
 
@@ -416,7 +416,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
 			set
 			{
 				_frameAspiration = value;
-				OnPropertyChanged("_frameAspiration");
+				OnPropertyChanged("FrameAspiration");
 			}
 		}
 
@@ -428,7 +428,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
 			set
 			{
 				_frameMinorA = value;
-				OnPropertyChanged("_frameMinorA");
+				OnPropertyChanged("FrameMinorA");
 			}
 		}
 
@@ -440,7 +440,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
 			set
 			{
 				_framePersonalityNumber = value;
-				OnPropertyChanged("_framePersonalityNumber");
+				OnPropertyChanged("FramePersonalityNumber");
 			}
 		}
 
@@ -452,7 +452,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
 			set
 			{
 				_frameMinorPersonality = value;
-				OnPropertyChanged("_frameMinorPersonality");
+				OnPropertyChanged("FrameMinorPersonality");
 			}
 		}
 
@@ -464,7 +464,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
 			set
 			{
 				_frameCornerStone = value;
-				OnPropertyChanged("_frameCornerStone");
+				OnPropertyChanged("FrameCornerStone");
 			}
 		}
 
@@ -476,7 +476,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
 			set
 			{
 				_frameCapStone = value;
-				OnPropertyChanged("_frameCapStone");
+				OnPropertyChanged("FrameCapStone");
 			}
 		}
 
@@ -488,7 +488,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
 			set
 			{
 				_frameRationalT = value;
-				OnPropertyChanged("_frameRationalT");
+				OnPropertyChanged("FrameRationalT");
 			}
 		}
 
@@ -500,7 +500,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
 			set
 			{
 				_frameBalanceN = value;
-				OnPropertyChanged("_frameBalanceN");
+				OnPropertyChanged("FrameBalanceN");
 			}
 		}
 
@@ -512,7 +512,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
 			set
 			{
 				_frameSubconciousSelf = value;
-				OnPropertyChanged("_frameSubconciousSelf");
+				OnPropertyChanged("FrameSubconciousSelf");
 			}
 		}
 
@@ -524,7 +524,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
 			set
 			{
 				_frameHiddenP = value;
-				OnPropertyChanged("_frameHiddenP");
+				OnPropertyChanged("FrameHiddenP");
 			}
 		}
 
@@ -536,7 +536,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
 			set
 			{
 				_frameLifePathN = value;
-				OnPropertyChanged("_frameLifePathN");
+				OnPropertyChanged("FrameLifePathN");
 			}
 		}
 
@@ -548,7 +548,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
 			set
 			{
 				_frameMaturityN = value;
-				OnPropertyChanged("_frameMaturityN");
+				OnPropertyChanged("FrameMaturityN");
 			}
 		}
 
@@ -560,7 +560,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
 			set
 			{
 				_frameBirthdayN = value;
-				OnPropertyChanged("_frameBirthdayN");
+				OnPropertyChanged("FrameBirthdayN");
 			}
 		}
 
@@ -572,7 +572,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
 			set
 			{
 				_framepersonalYN = value;
-				OnPropertyChanged("_framePersonalYN");
+				OnPropertyChanged("FramePersonalYN");
 			}
 		}
 
@@ -584,7 +584,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
 			set
 			{
 				_frameFirstP = value;
-				OnPropertyChanged("_frameFirstP");
+				OnPropertyChanged("FrameFirstP");
 			}
 		}
 
@@ -596,7 +596,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
 			set
 			{
 				_frameSecondP = value;
-				OnPropertyChanged("_frameSecondP");
+				OnPropertyChanged("FrameSecondP");
 			}
 		}
 
@@ -608,7 +608,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
 			set
 			{
 				_frameThirdP = value;
-				OnPropertyChanged("_frameThirdP");
+				OnPropertyChanged("FrameThirdP");
 			}
 		}
 
@@ -620,7 +620,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
 			set
 			{
 				_frameFourthP = value;
-				OnPropertyChanged("_frameFourthP");
+				OnPropertyChanged("FrameFourthP");
 			}
 		}
 
@@ -633,7 +633,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
 			set
 			{
 				_frameFirstC = value;
-				OnPropertyChanged("_frameFirstC");
+				OnPropertyChanged("FrameFirstC");
 			}
 		}
 
@@ -645,7 +645,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
 			set
 			{
 				_frameSecondC = value;
-				OnPropertyChanged("_frameSecondC");
+				OnPropertyChanged("FrameSecondC");
 			}
 		}
 
@@ -657,7 +657,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
 			set
 			{
 				_frameThirdC = value;
-				OnPropertyChanged("_frameThirdC");
+				OnPropertyChanged("FrameThirdC");
 			}
 		}
 
@@ -669,7 +669,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
 			set
 			{
 				_frameFourthC = value;
-				OnPropertyChanged("_frameFourthC");
+				OnPropertyChanged("FrameFourthC");
 			}
 		}
 
@@ -681,7 +681,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
 			set
 			{
 				_framePeriodCEY = value;
-				OnPropertyChanged("_framePeriodCEY");
+				OnPropertyChanged("FramePeriodCEY");
 			}
 		}
 
@@ -693,7 +693,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
 			set
 			{
 				_framePeriodCPY = value;
-				OnPropertyChanged("_framePeriodCPY");
+				OnPropertyChanged("FramePeriodCPY");
 			}
 		}
 
@@ -705,7 +705,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
 			set
 			{
 				_framePeriodCLY = value;
-				OnPropertyChanged("_framePeriodCLY");
+				OnPropertyChanged("FramePeriodCLY");
 			}
 		}
 
@@ -717,7 +717,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
 			set
 			{
 				_frameBridgeLE = value;
-				OnPropertyChanged("_frameBridgeLE");
+				OnPropertyChanged("FrameBridgeLE");
 			}
 		}
 
@@ -729,7 +729,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
 			set
 			{
 				_frameBridgeAE = value;
-				OnPropertyChanged("_frameBridgeAE");
+				OnPropertyChanged("FrameBridgeAE");
 			}
 		}
 
@@ -741,7 +741,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
 			set
 			{
 				_frameBridgeAP = value;
-				OnPropertyChanged("_frameBridgeAP");
+				OnPropertyChanged("FrameBridgeAP");
 			}
 		}
 
@@ -753,7 +753,7 @@ namespace NumerologyExplorer.ViewModel.UserPredictionViewModel
 			set
 			{
 				_frameBridgePE = value;
-				OnPropertyChanged("_frameBridgePE");
+				OnPropertyChanged("FrameBridgePE");
 			}
 		}
 
