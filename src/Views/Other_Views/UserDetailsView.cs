@@ -31,7 +31,7 @@ namespace NumerologyExplorer.Views.Other_Views
 
         public async Task LoadInterface()
         {
-            await Task.Run(async () =>
+            Device.BeginInvokeOnMainThread(() =>
             {
                 lblBirthDetails.Text = "Enter Your Birth Details";
                 lblUserDetails.Text = "Person Details";

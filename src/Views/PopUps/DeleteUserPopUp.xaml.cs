@@ -39,7 +39,7 @@ namespace NumerologyExplorer.Views.PopUps
 
         public async Task LoadInterface()
         {
-            await Task.Run(async () =>
+            Device.BeginInvokeOnMainThread(() =>
             {
                 lblHeading.Text = "Delete User Profile";
                 lblSubheading.Text = "Are you sure you want to delete the selected profile?";

@@ -20,7 +20,7 @@ namespace NumerologyExplorer.Views.PopUps
 
         public async Task LoadInterface() 
         {
-            await Task.Run(async () => 
+            Device.BeginInvokeOnMainThread(() =>
             {
                 lblHeading.Text = "Update Available";
                 lblSubheading.Text = "There's a new version avaialble.";

@@ -20,14 +20,14 @@ namespace NumerologyExplorer.Views.Screens
             LoadInterface();
         }
 
-        private void ContentPage_Appearing(object sender, EventArgs e)
+        private async void ContentPage_Appearing(object sender, EventArgs e)
         {
-            SetupNumberAsync();
+            await SetupNumberAsync();
         }
 
         public async Task LoadInterface()
         {
-            await Task.Run(async () =>
+            Device.BeginInvokeOnMainThread(() =>
             {
                 NavHead.Text = "Obralin Numerology Explorer";
                 SubHead.Text = "Home";

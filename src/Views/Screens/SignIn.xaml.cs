@@ -34,7 +34,7 @@ namespace NumerologyExplorer.Views.Screens
         /// </summary>
         public async Task LoadInterface()
         {
-            await Task.Run(async () =>
+            Device.BeginInvokeOnMainThread(() =>
             {
                 signInHeadingLbl.Text = "Please Sign in";
                 EmailId.Text = "Email ID";

@@ -23,7 +23,7 @@ namespace NumerologyExplorer.Views.Screens
         }
         public async Task LoadInterface()
         {
-            await Task.Run(async () =>
+            Device.BeginInvokeOnMainThread(() =>
             {
                 signUpHeadingLbl.Text = "Sign Up";
                 Name.Text = "Name";
