@@ -14,7 +14,7 @@ namespace NumerologyExplorer
         public App()
         {
             InitializeComponent();
-            CheckDbVersion();
+            CheckDbVersion().Wait();
             MainPage = new Views.Forms.SideBar();
         }
 
@@ -27,7 +27,7 @@ namespace NumerologyExplorer
                 UpgradeDB();
                 UpdateLikeAndUpdateTable();
                 Globals.LoginModel = LoginModel.GetUserLoginInfo();
-            });
+            }).ConfigureAwait(false);
         }
 
         private bool IsFirstAppStart()
