@@ -247,6 +247,7 @@ namespace NumerologyExplorer.Classes
             }
             catch (Exception ex)
             {
+                TostMessage(ex.Message);
                 return false;
             }
         }
@@ -276,6 +277,7 @@ namespace NumerologyExplorer.Classes
             }
             catch (Exception ex)
             {
+                TostMessage(ex.Message);
                 return false;
             }
         }

@@ -146,6 +146,9 @@ namespace NumerologyExplorer.Tests
             {
                 server.Stop();
             }
+
+            // without the service, the cause is shown
+            Assert.Contains("toast: Connection refused", host.Execute("tap Synchronize"));
         }
 
         [Fact]
